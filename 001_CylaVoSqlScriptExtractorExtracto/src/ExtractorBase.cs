@@ -14,14 +14,14 @@ namespace CylaVo.SqlScriptExtractor.Extractor
         /// The order of these values is not the order of extraction; Extract and
         /// GetListOfObjectsToExtract use their own fixed sequence.
         /// </summary>
-        Table,
-        StoredProcedure,
-        View,
-        Trigger,
-        Function,
-        Index,
-        Check,
-        ForeignKey,
+        Tables,
+        StoredProcedures,
+        Views,
+        Triggers,
+        Functions,
+        Indexes,
+        Checks,
+        ForeignKeys,
         /// <summary>
         /// None is raised by Extract after the last object type, so it means that extraction has
         /// finished.
@@ -272,42 +272,42 @@ namespace CylaVo.SqlScriptExtractor.Extractor
                 // starts.
                 if (this.ExtractionTypeObjectStart != null)
                 {
-                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.Table);
+                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.Tables);
                 }
                 ExtractScriptTables();
                 if (this.ExtractionTypeObjectStart != null)
                 {
-                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.StoredProcedure); ;
+                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.StoredProcedures); ;
                 }
                 ExtractScriptStoredProcedures();
                 if (this.ExtractionTypeObjectStart != null)
                 {
-                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.View);
+                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.Views);
                 }
                 ExtractScriptViews();
                 if (this.ExtractionTypeObjectStart != null)
                 {
-                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.Trigger);
+                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.Triggers);
                 }
                 ExtractScriptTriggers();
                 if (this.ExtractionTypeObjectStart != null)
                 {
-                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.Function);
+                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.Functions);
                 }
                 ExtractScriptFunctions();
                 if (this.ExtractionTypeObjectStart != null)
                 {
-                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.Index);
+                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.Indexes);
                 }
                 ExtractScriptIndexes();
                 if (this.ExtractionTypeObjectStart != null)
                 {
-                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.Check);
+                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.Checks);
                 }
                 ExtractScriptChecks();
                 if (this.ExtractionTypeObjectStart != null)
                 {
-                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.ForeignKey);
+                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.ForeignKeys);
                 }
                 ExtractScriptForeignKeys();
                 if (this.ExtractionTypeObjectStart != null)
@@ -333,6 +333,7 @@ namespace CylaVo.SqlScriptExtractor.Extractor
         /// <param name="directoryPath">path of directory we want to check the existing</param>
         protected void CheckDirectory(string directoryPath)
         {
+            directoryPath = LocalPath(directoryPath);
             if (!Directory.Exists(directoryPath))
             {
                 Directory.CreateDirectory(directoryPath);
@@ -348,7 +349,7 @@ namespace CylaVo.SqlScriptExtractor.Extractor
         {
             // CreateText overwrites an existing file, so each call replaces the file's whole
             // content.
-            using (StreamWriter writer = File.CreateText(file))
+            using (StreamWriter writer = File.CreateText(LocalPath(file)))
             {
                 foreach (string strLine in script)
                 {
@@ -362,6 +363,15 @@ namespace CylaVo.SqlScriptExtractor.Extractor
             }
         }
 
+        /// <summary>
+        /// Paths are built with backslashes; this turns them into paths of the running system, where
+        /// the separator may be another character.
+        /// </summary>
+        /// <param name="path">path built with backslashes between folders</param>
+        protected static string LocalPath(string path)
+        {
+            return path.Replace('\\', Path.DirectorySeparatorChar);
+        }
 
         #endregion Protected Methods
 
@@ -403,35 +413,35 @@ namespace CylaVo.SqlScriptExtractor.Extractor
             List<DatabaseObjectsTypes> listOfObjectsToExtract = new List<DatabaseObjectsTypes>();
             if (_blnTables)
             {
-                listOfObjectsToExtract.Add(DatabaseObjectsTypes.Table);
+                listOfObjectsToExtract.Add(DatabaseObjectsTypes.Tables);
             }
             if (_blnStoredProcedures)
             {
-                listOfObjectsToExtract.Add(DatabaseObjectsTypes.StoredProcedure);
+                listOfObjectsToExtract.Add(DatabaseObjectsTypes.StoredProcedures);
             }
             if (_blnViews)
             {
-                listOfObjectsToExtract.Add(DatabaseObjectsTypes.View);
+                listOfObjectsToExtract.Add(DatabaseObjectsTypes.Views);
             }
             if (_blnTriggers)
             {
-                listOfObjectsToExtract.Add(DatabaseObjectsTypes.Trigger);
+                listOfObjectsToExtract.Add(DatabaseObjectsTypes.Triggers);
             }
             if (_blnFunctions)
             {
-                listOfObjectsToExtract.Add(DatabaseObjectsTypes.Function);
+                listOfObjectsToExtract.Add(DatabaseObjectsTypes.Functions);
             }
             if (_blnIndexes)
             {
-                listOfObjectsToExtract.Add(DatabaseObjectsTypes.Index);
+                listOfObjectsToExtract.Add(DatabaseObjectsTypes.Indexes);
             }
             if (_blnChecks)
             {
-                listOfObjectsToExtract.Add(DatabaseObjectsTypes.Check);
+                listOfObjectsToExtract.Add(DatabaseObjectsTypes.Checks);
             }
             if (_blnForeignKeys)
             {
-                listOfObjectsToExtract.Add(DatabaseObjectsTypes.ForeignKey);
+                listOfObjectsToExtract.Add(DatabaseObjectsTypes.ForeignKeys);
             }
             return listOfObjectsToExtract;
         }

@@ -206,18 +206,18 @@ namespace CylaVo.SqlScriptExtractor.Extractor.SQL2005
                                     // culture-sensitive, so a name such as "X.PDB" matches no
                                     // branch and is skipped.
                                     if (file.Name.EndsWith(".pdb"))
-                                        writter = new BinaryWriter(File.Create(_strDirectoryOutput + "\\Assemblies\\Files\\" + file.Name));
+                                        writter = new BinaryWriter(File.Create(LocalPath(_strDirectoryOutput + "\\Assemblies\\Files\\" + file.Name)));
                                     else if (file.Name.EndsWith(".cs"))
                                     {
-                                        FileInfo info = new FileInfo(_strDirectoryOutput + "\\Assemblies\\Files\\Sources\\" + file.Name);
+                                        FileInfo info = new FileInfo(LocalPath(_strDirectoryOutput + "\\Assemblies\\Files\\Sources\\" + file.Name));
                                         // .cs names can hold subfolders, so the folder is taken
                                         // from the full path and created before the file is
                                         // written.
                                         CheckDirectory(info.DirectoryName);
-                                        writter = new BinaryWriter(File.Create(_strDirectoryOutput + "\\Assemblies\\Files\\Sources\\" + file.Name));
+                                        writter = new BinaryWriter(File.Create(LocalPath(_strDirectoryOutput + "\\Assemblies\\Files\\Sources\\" + file.Name)));
                                     }
                                     else if (file.Name == asmSource.Name)
-                                        writter = new BinaryWriter(File.Create(_strDirectoryOutput + "\\Assemblies\\Files\\" + file.Name + ".dll"));
+                                        writter = new BinaryWriter(File.Create(LocalPath(_strDirectoryOutput + "\\Assemblies\\Files\\" + file.Name + ".dll")));
 
                                     if (writter != null)
                                     {

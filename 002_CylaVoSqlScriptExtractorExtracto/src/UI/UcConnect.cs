@@ -52,7 +52,7 @@ namespace CylaVo.SqlScriptExtractor.Extractor.SQL2005.UI
         {
             get
             {
-                if (_cmbAuthentificationType.SelectedIndex == 1)
+                if (_cmbAuthentificationType.SelectedIndex == 0)
                 {
                     return true;
                 }

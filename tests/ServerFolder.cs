@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using Xunit;
+
+// The panels' controls are made on the test's thread; one test at a time keeps Windows Forms on one.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CylaVo.SqlScriptExtractor.Tests
+{
+    /// <summary>
+    /// A folder of the test's own: a server of the SQL Server stand-in under Server/, and an output
+    /// folder Out/ for the extraction.
+    /// </summary>
+    public sealed class ServerFolder : IDisposable
+    {
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "extractor-tests-" + Guid.NewGuid().ToString("N"));
+
+        public string Server { get { return Path.Combine(Root, "Server"); } }
+        public string Out { get { return Path.Combine(Root, "Out"); } }
+
+        /// <summary>Writes a file of the server, path given with '/'.</summary>
+        public ServerFolder Add(string path, string content)
+        {
+            string file = Path.Combine(Server, path.Replace('/', Path.DirectorySeparatorChar));
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, content);
+            return this;
+        }
+
+        /// <summary>A file of the output, path given with '/'; null where it wasn't written.</summary>
+        public string Output(string path)
+        {
+            string file = Path.Combine(Out, path.Replace('/', Path.DirectorySeparatorChar));
+            return File.Exists(file) ? File.ReadAllText(file).Replace("\r\n", "\n") : null;
+        }
+
+        public void Dispose()
+        {
+            if (Directory.Exists(Root))
+                Directory.Delete(Root, true);
+        }
+    }
+}
