@@ -33,7 +33,7 @@ namespace Microsoft.SqlServer.Management.Smo
             {
                 if (_databases == null)
                 {
-                    if (string.IsNullOrEmpty(_strServerInstance) || !Directory.Exists(_strServerInstance))
+                    if (!Directory.Exists(_strServerInstance))
                         throw new InvalidOperationException("Failed to connect to server " + _strServerInstance + ".");
 
                     List<Database> databases = new List<Database>();
@@ -54,6 +54,7 @@ namespace Microsoft.SqlServer.Management.Smo
     public class Database : NamedSmoObject
     {
         private readonly string _strFolder;
+        private readonly Dictionary<string, object> _collections = new Dictionary<string, object>();
 
         internal Database(string folder)
         {
@@ -61,21 +62,35 @@ namespace Microsoft.SqlServer.Management.Smo
             Name = Path.GetFileName(folder);
         }
 
-        public SmoCollection<Table> Tables { get { return ScriptObject.Load<Table>(_strFolder, "Tables"); } }
-        public SmoCollection<StoredProcedure> StoredProcedures { get { return ScriptObject.Load<StoredProcedure>(_strFolder, "StoredProcedures"); } }
-        public SmoCollection<View> Views { get { return ScriptObject.Load<View>(_strFolder, "Views"); } }
-        public SmoCollection<Trigger> Triggers { get { return ScriptObject.Load<Trigger>(_strFolder, "Triggers"); } }
-        public SmoCollection<UserDefinedFunction> UserDefinedFunctions { get { return ScriptObject.Load<UserDefinedFunction>(_strFolder, "UserDefinedFunctions"); } }
-        public SmoCollection<SqlAssembly> Assemblies { get { return ScriptObject.Load<SqlAssembly>(_strFolder, "Assemblies"); } }
-        public SmoCollection<Default> Defaults { get { return ScriptObject.Load<Default>(_strFolder, "Defaults"); } }
-        public SmoCollection<Rule> Rules { get { return ScriptObject.Load<Rule>(_strFolder, "Rules"); } }
-        public SmoCollection<Synonym> Synonyms { get { return ScriptObject.Load<Synonym>(_strFolder, "Synonyms"); } }
-        public SmoCollection<UserDefinedAggregate> UserDefinedAggregates { get { return ScriptObject.Load<UserDefinedAggregate>(_strFolder, "UserDefinedAggregates"); } }
-        public SmoCollection<UserDefinedDataType> UserDefinedDataTypes { get { return ScriptObject.Load<UserDefinedDataType>(_strFolder, "UserDefinedDataTypes"); } }
-        public SmoCollection<UserDefinedType> UserDefinedTypes { get { return ScriptObject.Load<UserDefinedType>(_strFolder, "UserDefinedTypes"); } }
-        public SmoCollection<XmlSchemaCollection> XmlSchemaCollections { get { return ScriptObject.Load<XmlSchemaCollection>(_strFolder, "XmlSchemaCollections"); } }
-        public SmoCollection<DatabaseRole> Roles { get { return ScriptObject.Load<DatabaseRole>(_strFolder, "Roles"); } }
-        public SmoCollection<Schema> Schemas { get { return ScriptObject.Load<Schema>(_strFolder, "Schemas"); } }
-        public SmoCollection<User> Users { get { return ScriptObject.Load<User>(_strFolder, "Users"); } }
+        /// <summary>
+        /// Each collection is read on first use and kept, as the server's databases are.
+        /// </summary>
+        private SmoCollection<T> Collection<T>(string collectionName) where T : ScriptObject, new()
+        {
+            object collection;
+            if (!_collections.TryGetValue(collectionName, out collection))
+            {
+                collection = ScriptObject.Load<T>(_strFolder, collectionName);
+                _collections.Add(collectionName, collection);
+            }
+            return (SmoCollection<T>)collection;
+        }
+
+        public SmoCollection<Table> Tables { get { return Collection<Table>("Tables"); } }
+        public SmoCollection<StoredProcedure> StoredProcedures { get { return Collection<StoredProcedure>("StoredProcedures"); } }
+        public SmoCollection<View> Views { get { return Collection<View>("Views"); } }
+        public SmoCollection<Trigger> Triggers { get { return Collection<Trigger>("Triggers"); } }
+        public SmoCollection<UserDefinedFunction> UserDefinedFunctions { get { return Collection<UserDefinedFunction>("UserDefinedFunctions"); } }
+        public SmoCollection<SqlAssembly> Assemblies { get { return Collection<SqlAssembly>("Assemblies"); } }
+        public SmoCollection<Default> Defaults { get { return Collection<Default>("Defaults"); } }
+        public SmoCollection<Rule> Rules { get { return Collection<Rule>("Rules"); } }
+        public SmoCollection<Synonym> Synonyms { get { return Collection<Synonym>("Synonyms"); } }
+        public SmoCollection<UserDefinedAggregate> UserDefinedAggregates { get { return Collection<UserDefinedAggregate>("UserDefinedAggregates"); } }
+        public SmoCollection<UserDefinedDataType> UserDefinedDataTypes { get { return Collection<UserDefinedDataType>("UserDefinedDataTypes"); } }
+        public SmoCollection<UserDefinedType> UserDefinedTypes { get { return Collection<UserDefinedType>("UserDefinedTypes"); } }
+        public SmoCollection<XmlSchemaCollection> XmlSchemaCollections { get { return Collection<XmlSchemaCollection>("XmlSchemaCollections"); } }
+        public SmoCollection<DatabaseRole> Roles { get { return Collection<DatabaseRole>("Roles"); } }
+        public SmoCollection<Schema> Schemas { get { return Collection<Schema>("Schemas"); } }
+        public SmoCollection<User> Users { get { return Collection<User>("Users"); } }
     }
 }

@@ -161,12 +161,13 @@ namespace Microsoft.SqlServer.Management.Smo
         {
             get
             {
+                string folder = Folder;
                 List<SqlAssemblyFile> files = new List<SqlAssemblyFile>();
-                if (Directory.Exists(Folder))
+                if (Directory.Exists(folder))
                 {
-                    foreach (string path in Sorted(Directory.GetFiles(Folder, "*", SearchOption.AllDirectories)))
+                    foreach (string path in Sorted(Directory.GetFiles(folder, "*", SearchOption.AllDirectories)))
                     {
-                        string name = path.Substring(Folder.Length + 1).Replace(Path.DirectorySeparatorChar, '\\');
+                        string name = path.Substring(folder.Length + 1).Replace(Path.DirectorySeparatorChar, '\\');
                         files.Add(new SqlAssemblyFile(name, path));
                     }
                 }
