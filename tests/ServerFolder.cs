@@ -21,7 +21,7 @@ namespace CylaVo.SqlScriptExtractor.Tests
         /// <summary>Writes a file of the server, path given with '/'.</summary>
         public ServerFolder Add(string path, string content)
         {
-            string file = Path.Combine(Server, path.Replace('/', Path.DirectorySeparatorChar));
+            string file = Under(Server, path);
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             File.WriteAllText(file, content);
             return this;
@@ -30,8 +30,13 @@ namespace CylaVo.SqlScriptExtractor.Tests
         /// <summary>A file of the output, path given with '/'; null where it wasn't written.</summary>
         public string Output(string path)
         {
-            string file = Path.Combine(Out, path.Replace('/', Path.DirectorySeparatorChar));
+            string file = Under(Out, path);
             return File.Exists(file) ? File.ReadAllText(file).Replace("\r\n", "\n") : null;
+        }
+
+        private static string Under(string folder, string path)
+        {
+            return Path.Combine(folder, path.Replace('/', Path.DirectorySeparatorChar));
         }
 
         public void Dispose()
