@@ -102,6 +102,10 @@ namespace CylaVo.SqlScriptExtractor.Host
                 {
                     AddLine("Failed on " + ex.DatabaseObjectType + " " + ex.ObjectName + ": " + ex.Message);
                 }
+                catch (Exception ex)
+                {
+                    AddLine("Extraction failed: " + ex.Message);
+                }
                 AddLine("Extraction ended.");
             });
             thread.IsBackground = true;
@@ -137,7 +141,7 @@ namespace CylaVo.SqlScriptExtractor.Host
         {
             if (InvokeRequired)
             {
-                BeginInvoke(new Action<string>(AddLine), line);
+                Invoke(new Action<string>(AddLine), line);
                 return;
             }
             _lstProgress.Items.Add(line);
