@@ -214,7 +214,7 @@ namespace CylaVo.SqlScriptExtractor.Extractor.SQL2005
                                         // from the full path and created before the file is
                                         // written.
                                         CheckDirectory(info.DirectoryName);
-                                        writter = new BinaryWriter(File.Create(LocalPath(_strDirectoryOutput + "\\Assemblies\\Files\\Sources\\" + file.Name)));
+                                        writter = new BinaryWriter(File.Create(info.FullName));
                                     }
                                     else if (file.Name == asmSource.Name)
                                         writter = new BinaryWriter(File.Create(LocalPath(_strDirectoryOutput + "\\Assemblies\\Files\\" + file.Name + ".dll")));
