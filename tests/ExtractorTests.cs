@@ -49,7 +49,8 @@ namespace CylaVo.SqlScriptExtractor.Tests
                 .Add("Db/XmlSchemaCollections/Invoice.sql", "CREATE XML SCHEMA COLLECTION Invoice")
                 .Add("Db/Roles/Readers.sql", "CREATE ROLE Readers")
                 .Add("Db/Schemas/Sales.sql", "CREATE SCHEMA Sales")
-                .Add("Db/Users/Ann.sql", "CREATE USER Ann");
+                .Add("Db/Users/Ann.sql", "CREATE USER Ann")
+                .Add("Db/Users/DOMAIN\\ann.sql", "CREATE USER [DOMAIN\\ann]");
 
             new SQL2005Extractor(_folder.Out, "Db", _folder.Server).Extract();
 
@@ -77,6 +78,7 @@ namespace CylaVo.SqlScriptExtractor.Tests
             Assert.Equal("CREATE ROLE Readers\nGO\n", _folder.Output("Roles/Readers.sql"));
             Assert.Equal("CREATE SCHEMA Sales\nGO\n", _folder.Output("Schemas/Sales.sql"));
             Assert.Equal("CREATE USER Ann\nGO\n", _folder.Output("Users/Ann.sql"));
+            Assert.Equal("CREATE USER [DOMAIN\\ann]\nGO\n", _folder.Output("Users/DOMAIN_ann.sql"));
         }
 
         [Fact]
@@ -198,6 +200,8 @@ namespace CylaVo.SqlScriptExtractor.Tests
                 () => new SQL2005Extractor(_folder.Out, "Other", _folder.Server, "sa", "secret").Extract()).Message);
             Assert.Equal(Message("DATABASE_NOT_EXISTS"), Assert.Throws<ExtractorConnectException>(
                 () => new SQL2005Extractor(_folder.Out, "Data Source=" + _folder.Server).Extract()).Message);
+            Assert.Equal(Message("DATABASE_NOT_EXISTS"), Assert.Throws<ExtractorConnectException>(
+                () => new SQL2005Extractor(_folder.Out, "Data Source=" + _folder.Server + ";Initial Catalog=Other").Extract()).Message);
             Assert.Equal(Message("COULD_NOT_CONNECT_TO_SERVER"), Assert.Throws<ExtractorConnectException>(
                 () => new SQL2005Extractor(_folder.Out, "Db", missing).Extract()).Message);
             Assert.Equal(Message("COULD_NOT_CONNECT_TO_SERVER"), Assert.Throws<ExtractorConnectException>(

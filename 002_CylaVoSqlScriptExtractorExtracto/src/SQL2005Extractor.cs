@@ -186,9 +186,8 @@ namespace CylaVo.SqlScriptExtractor.Extractor.SQL2005
 
             foreach (SqlAssembly asmSource in db.Assemblies)
             {
-                // Progress is reported under the Assemblies type, while a failing file is reported
-                // under AssembliesSources below.
-                if (OnObjectExtrationBegin(asmSource.Name, DatabaseObjectsTypes.Assemblies, false))
+                // Progress is reported under AssembliesSources, the type of this pass.
+                if (OnObjectExtrationBegin(asmSource.Name, DatabaseObjectsTypes.AssembliesSources, false))
                 {
                     try
                     {
@@ -221,9 +220,6 @@ namespace CylaVo.SqlScriptExtractor.Extractor.SQL2005
 
                                     if (writter != null)
                                     {
-                                        // Flush and Close run only when the write succeeds; if the
-                                        // write throws, the handle stays open until the writer is
-                                        // collected.
                                         writter.Write(file.GetFileBytes());
                                         writter.Flush();
                                         writter.Close();
@@ -231,6 +227,9 @@ namespace CylaVo.SqlScriptExtractor.Extractor.SQL2005
                                 }
                                 catch (Exception ex)
                                 {
+                                    // A failed write closes its file before the error goes on.
+                                    if (writter != null)
+                                        writter.Close();
                                     // This inner error names the file, but the outer catch wraps
                                     // it again under the assembly's name, so the caller only sees
                                     // the assembly.
@@ -535,7 +534,9 @@ namespace CylaVo.SqlScriptExtractor.Extractor.SQL2005
                         if (Users)
                         {
                             CheckDirectory(_strDirectoryOutput + "\\Users");
-                            Write(user.Script(), _strDirectoryOutput + "\\Users\\" + user.Name + ".sql");
+                            // A user of a Windows login is named DOMAIN\login; its backslash
+                            // would point into a subfolder, so it is written as an underscore.
+                            Write(user.Script(), _strDirectoryOutput + "\\Users\\" + user.Name.Replace('\\', '_') + ".sql");
                             OnObjectExtrationFinished(user.Name, DatabaseObjectsTypes.Users);
                         }
                     }
@@ -885,6 +886,9 @@ namespace CylaVo.SqlScriptExtractor.Extractor.SQL2005
                     else if (!string.IsNullOrEmpty(builder.InitialCatalog))
                         db = svr.Databases[builder.InitialCatalog];
                     else
+                        throw new ExtractorConnectException(Errors.DATABASE_NOT_EXISTS);
+
+                    if (db == null)
                         throw new ExtractorConnectException(Errors.DATABASE_NOT_EXISTS);
                 }
                 else

@@ -50,8 +50,16 @@ namespace CylaVo.SqlScriptExtractor.Extractor.Project
             TextReader TxtReader = new StreamReader(fileName);
 
             //utilisation d'un flux pour lire dans le fichier xml              
-            ProjectData configurationFile = (ProjectData)serializer.Deserialize(TxtReader);
-            TxtReader.Close();
+            ProjectData configurationFile;
+            try
+            {
+                configurationFile = (ProjectData)serializer.Deserialize(TxtReader);
+            }
+            finally
+            {
+                // A file that can't be read is closed too before the error goes on.
+                TxtReader.Close();
+            }
             TxtReader.Dispose();
             TxtReader = null;
             FileInfo fic = new FileInfo(fileName);

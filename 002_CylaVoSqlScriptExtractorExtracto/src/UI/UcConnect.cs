@@ -131,14 +131,15 @@ namespace CylaVo.SqlScriptExtractor.Extractor.SQL2005.UI
         }
 
         /// <summary>
-        /// Login and password go into the string only when "Remember password" is checked.
-        /// Otherwise the string carries just the server instance and the database.
+        /// Login and password go into the string only when "Remember password" is checked under
+        /// SQL Server authentication. Otherwise the string carries just the server instance and the
+        /// database.
         /// </summary>
         public override string GetConnectionString()
         {
             Microsoft.SqlServer.Management.Common.ServerConnection connection = 
                 new Microsoft.SqlServer.Management.Common.ServerConnection();
-            if (_chkRemeberPassword.Checked)
+            if (_chkRemeberPassword.Checked && !WindowsAuthentification)
             {
                 connection.Password = _txtPassword.Text;
                 connection.Login = _txtUserName.Text;
