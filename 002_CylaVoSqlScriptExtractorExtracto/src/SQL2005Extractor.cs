@@ -885,9 +885,8 @@ namespace CylaVo.SqlScriptExtractor.Extractor.SQL2005
                         db = svr.Databases[_strDatabaseName];
                     else if (!string.IsNullOrEmpty(builder.InitialCatalog))
                         db = svr.Databases[builder.InitialCatalog];
-                    else
-                        throw new ExtractorConnectException(Errors.DATABASE_NOT_EXISTS);
 
+                    // No database name, or one that the server doesn't hold.
                     if (db == null)
                         throw new ExtractorConnectException(Errors.DATABASE_NOT_EXISTS);
                 }
