@@ -83,13 +83,13 @@ namespace CylaVo.SqlScriptExtractor.Extractor.Project
         /// <summary>
         /// A project saved without a provider has the first value of the enum, SQL2005, not None.
         /// </summary>
-        private DatabaseProviders _strProvider ;
+        private DatabaseProviders _enumProvider ;
         private string _strConnectionString;
         #region Accesseurs
         public DatabaseProviders Provider
         {
-            get { return _strProvider; }
-            set { _strProvider = value; }
+            get { return _enumProvider; }
+            set { _enumProvider = value; }
         }
         public string ConnectionString
         {
