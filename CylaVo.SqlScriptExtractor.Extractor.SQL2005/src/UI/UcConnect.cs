@@ -165,28 +165,27 @@ namespace CylaVo.SqlScriptExtractor.Extractor.SQL2005.UI
                 connectionString);
             if (ucOptions != null)
             {
-                UcOptions options = ucOptions;
-                e.Checks = options._chkChecks.Checked;
-                e.ForeignKeys = options._chkForeignKeys.Checked;
-                e.Functions = options._chkFunctions.Checked;
-                e.Indexes = options._chkIndexes.Checked;
-                e.StoredProcedures = options._chkStoredProcedures.Checked;
-                e.Tables = options._chkTables.Checked;
-                e.Triggers = options._chkTriggers.Checked;
-                e.Views = options._chkViews.Checked;
-                e.Aggregates = options._chkAggregates.Checked;
-                e.Assemblies = options._chkAssemblies.Checked;
-                e.AssembliesSources = options._chkAssembliesSources.Checked;
-                e.DataTypes = options._chkDataTypes.Checked;
-                e.Defaults = options._chkDefault.Checked;
-                e.Roles = options._chkRoles.Checked;
-                e.Rules = options._chkRules.Checked;
-                e.Schemas = options._chkSchema.Checked;
-                e.Synonyms = options._chkSynonyms.Checked;
-                e.Types = options._chkTypes.Checked;
-                e.Users = options._chkUsers.Checked;
-                e.XmlSchemaCollections = options._chkXmlSchemaCollections.Checked;
-                e.SytemObjects = options._chkExtractAllSysObjects.Checked;
+                e.Checks = ucOptions._chkChecks.Checked;
+                e.ForeignKeys = ucOptions._chkForeignKeys.Checked;
+                e.Functions = ucOptions._chkFunctions.Checked;
+                e.Indexes = ucOptions._chkIndexes.Checked;
+                e.StoredProcedures = ucOptions._chkStoredProcedures.Checked;
+                e.Tables = ucOptions._chkTables.Checked;
+                e.Triggers = ucOptions._chkTriggers.Checked;
+                e.Views = ucOptions._chkViews.Checked;
+                e.Aggregates = ucOptions._chkAggregates.Checked;
+                e.Assemblies = ucOptions._chkAssemblies.Checked;
+                e.AssembliesSources = ucOptions._chkAssembliesSources.Checked;
+                e.DataTypes = ucOptions._chkDataTypes.Checked;
+                e.Defaults = ucOptions._chkDefault.Checked;
+                e.Roles = ucOptions._chkRoles.Checked;
+                e.Rules = ucOptions._chkRules.Checked;
+                e.Schemas = ucOptions._chkSchema.Checked;
+                e.Synonyms = ucOptions._chkSynonyms.Checked;
+                e.Types = ucOptions._chkTypes.Checked;
+                e.Users = ucOptions._chkUsers.Checked;
+                e.XmlSchemaCollections = ucOptions._chkXmlSchemaCollections.Checked;
+                e.SytemObjects = ucOptions._chkExtractAllSysObjects.Checked;
             }
             return e;
         }
