@@ -277,7 +277,7 @@ namespace CylaVo.SqlScriptExtractor.Extractor
                 ExtractScriptTables();
                 if (this.ExtractionTypeObjectStart != null)
                 {
-                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.StoredProcedures); ;
+                    this.ExtractionTypeObjectStart(DatabaseObjectsTypes.StoredProcedures);
                 }
                 ExtractScriptStoredProcedures();
                 if (this.ExtractionTypeObjectStart != null)
